@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Yarn.Unity;
@@ -26,18 +27,15 @@ public static class Example
     }
 
     /// <summary>
+    /// Person's fields for its eleven part renderers.
+    /// </summary>
+    private static IEnumerable<FieldInfo> PartFields() => typeof(Person).GetFields().Where(field => field.FieldType == typeof(SpriteRenderer));
+
+    /// <summary>
     /// The eleven part renderers of a person, by field name.
     /// </summary>
-    public static IEnumerable<(string, SpriteRenderer)> Parts(Person person)
-    {
-        foreach (FieldInfo field in typeof(Person).GetFields())
-        {
-            if (field.FieldType == typeof(SpriteRenderer))
-            {
-                yield return (field.Name, (SpriteRenderer)field.GetValue(person));
-            }
-        }
-    }
+    public static IEnumerable<(string, SpriteRenderer)> Parts(Person person) =>
+        PartFields().Select(field => (field.Name, (SpriteRenderer)field.GetValue(person)));
 
     public static void LoadScene()
     {
@@ -56,12 +54,9 @@ public static class Example
         GameObject prefab = new GameObject("Person");
         prefab.AddComponent<Animator>();
         Person person = prefab.AddComponent<Person>();
-        foreach (FieldInfo field in typeof(Person).GetFields())
+        foreach (FieldInfo field in PartFields())
         {
-            if (field.FieldType == typeof(SpriteRenderer))
-            {
-                field.SetValue(person, prefab.AddComponent<SpriteRenderer>());
-            }
+            field.SetValue(person, prefab.AddComponent<SpriteRenderer>());
         }
         person.redEyes = new Sprite { name = "redEyes" };
         person.eyeBrows = Sprites("eyeBrow", 3);
