@@ -154,7 +154,11 @@ public class Person : MonoBehaviour
 
     private void OnMouseUp()
     {
-        isWalking = false;
+        // As in OnMouseDown: a red-eyed person was not stopped, so it keeps walking.
+        if (eyes.sprite != redEyes)
+        {
+            isWalking = false;
+        }
     }
 
     private void SpriteLayeringZ()

@@ -104,6 +104,14 @@ public class GameTests
         p.RedEyes();
         p.gameObject.SendMessage("OnMouseDown");
         Assert.False(runner.IsDialogueRunning);
+
+        // A click on a red-eyed person that walks leaves it walking.
+        p = Spawn(2);
+        p.RedEyes();
+        p.gameObject.SendMessage("OnMouseDown");
+        p.gameObject.SendMessage("OnMouseUp");
+        Frames(1);
+        Assert.True(p.isWalking);
     }
 
     [Fact]
