@@ -44,7 +44,7 @@ public class PersonHandler : MonoBehaviour
 
     private void CreateRandomPerson()
     {
-        GameObject _temp = Instantiate(personPrefab, Vector2.zero, Quaternion.identity);
+        Instantiate(personPrefab, Vector2.zero, Quaternion.identity);
     }
 
     public Look RandomLook()
