@@ -49,7 +49,7 @@ public class PersonHandler : MonoBehaviour
 
     public Look RandomLook()
     {
-        Look _temp;
+        Look look;
         // Int overload, so the result is 0, 1 or 2, one value per race block below.
         int raceType = Random.Range(0, 3);
         int legSelect = 0;
@@ -60,30 +60,30 @@ public class PersonHandler : MonoBehaviour
                 // A single index is used for both legs so that the left and right sprites form a
                 // matching pair.
                 legSelect = Random.Range(0, aLegLeftSprites.Count);
-                _temp = new Look(aHairSprites[Random.Range(0, aHairSprites.Count)], aEyesSprites[Random.Range(0, aEyesSprites.Count)], aHeadSprites[Random.Range(0, aHeadSprites.Count)], aNeckSprites[Random.Range(0, aNeckSprites.Count)], aBodySprites[Random.Range(0, aBodySprites.Count)],
+                look = new Look(aHairSprites[Random.Range(0, aHairSprites.Count)], aEyesSprites[Random.Range(0, aEyesSprites.Count)], aHeadSprites[Random.Range(0, aHeadSprites.Count)], aNeckSprites[Random.Range(0, aNeckSprites.Count)], aBodySprites[Random.Range(0, aBodySprites.Count)],
                     aArmLeftSprites[Random.Range(0, aArmLeftSprites.Count)], aArmRightSprites[Random.Range(0, aArmRightSprites.Count)], aLegLeftSprites[legSelect], aLegRightSprites[legSelect],
                     raceType, dialogueNames[Random.Range(0, dialogueNames.Count)]);
                 break;
             case 1:
                 legSelect = Random.Range(0, bLegLeftSprites.Count);
-                _temp = new Look(bHairSprites[Random.Range(0, bHairSprites.Count)], bEyesSprites[Random.Range(0, bEyesSprites.Count)], bHeadSprites[Random.Range(0, bHeadSprites.Count)], bNeckSprites[Random.Range(0, bNeckSprites.Count)], bBodySprites[Random.Range(0, bBodySprites.Count)],
+                look = new Look(bHairSprites[Random.Range(0, bHairSprites.Count)], bEyesSprites[Random.Range(0, bEyesSprites.Count)], bHeadSprites[Random.Range(0, bHeadSprites.Count)], bNeckSprites[Random.Range(0, bNeckSprites.Count)], bBodySprites[Random.Range(0, bBodySprites.Count)],
                     bArmLeftSprites[Random.Range(0, bArmLeftSprites.Count)], bArmRightSprites[Random.Range(0, bArmRightSprites.Count)], bLegLeftSprites[legSelect], bLegRightSprites[legSelect],
                     raceType, dialogueNames[Random.Range(0, dialogueNames.Count)]);
                 break;
             case 2:
                 legSelect = Random.Range(0, cLegLeftSprites.Count);
-                _temp = new Look(cHairSprites[Random.Range(0, cHairSprites.Count)], cEyesSprites[Random.Range(0, cEyesSprites.Count)], cHeadSprites[Random.Range(0, cHeadSprites.Count)], cNeckSprites[Random.Range(0, cNeckSprites.Count)], cBodySprites[Random.Range(0, cBodySprites.Count)],
+                look = new Look(cHairSprites[Random.Range(0, cHairSprites.Count)], cEyesSprites[Random.Range(0, cEyesSprites.Count)], cHeadSprites[Random.Range(0, cHeadSprites.Count)], cNeckSprites[Random.Range(0, cNeckSprites.Count)], cBodySprites[Random.Range(0, cBodySprites.Count)],
                     cArmLeftSprites[Random.Range(0, cArmLeftSprites.Count)], cArmRightSprites[Random.Range(0, cArmRightSprites.Count)], cLegLeftSprites[legSelect], cLegRightSprites[legSelect],
                     raceType, dialogueNames[Random.Range(0, dialogueNames.Count)]);
                 break;
             // Cannot be reached with the range above. It still returns a Look whose sprites are
             // all null.
             default:
-                _temp = new Look();
+                look = new Look();
                 Debug.LogWarning("EVERYTHING IS FUUUUCKED!!!");
                 break;
         }
 
-        return _temp;
+        return look;
     }
 }
