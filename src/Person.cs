@@ -32,7 +32,7 @@ public struct Look
         this.armRight = armRight;
         this.legLeft = legLeft;
         this.legRight = legRight;
-            this.race = race;
+        this.race = race;
         this.dialogueName = dialogueName;
     }
 }
